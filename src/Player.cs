@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using UnityEngine.SocialPlatforms;
 using Object = System.Object;
 using Random = UnityEngine.Random;
 
@@ -514,8 +513,8 @@ public class Player : MonoBehaviour
    
 
         sankai(other);
-        TotalScoreText.text = score.ToString();
         xiaochu(other);
+        TotalScoreText.text = score.ToString();
     }
 
     /// <summary>
