@@ -127,7 +127,8 @@ static class Scenes
         var ball = player.transform;
         bool passing = ball.GetComponent<Collider>().isTrigger;
         float y = ball.position.y, last = lastY;
-        if (onTop != null && (y > onTop.transform.parent.position.y + 0.55f || Segment(onTop.transform.parent, Under(onTop.transform.parent)) != onTop))
+        var under = onTop?.transform.parent;
+        if (onTop != null && (y > under.position.y + 0.55f || Segment(under, Under(under)) != onTop))
         {
             var left = onTop;
             onTop = null;

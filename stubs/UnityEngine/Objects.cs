@@ -23,8 +23,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public bool activeSelf => active;
-
         public bool activeInHierarchy => active && (transform.parent != null ? transform.parent.gameObject.activeInHierarchy : !prefab);
 
         public void SetActive(bool value)
