@@ -23,7 +23,7 @@ public class Close : MonoBehaviour
         
         });
         jiesuo_btn.onClick.AddListener(()=> {
-            if ((PlayerPrefs.GetInt("TotalCoins", 0) - 100) <= 0)
+            if ((PlayerPrefs.GetInt("TotalCoins", 0) - 100) < 0)
             {
                 //弹窗买钻石
                 Begin.Static.ShowBuyDialog();

@@ -281,9 +281,10 @@ public class Player : MonoBehaviour
                 new Vector3(0, stage.transform.localEulerAngles.y - Input.GetAxis("Mouse X"), 0);
         }
 
-        // Special mode only while score is exactly 30: a press of up to 0.2 s lets the ball sink
-        // through rings, a longer hold turns collision back on.
-        if (score == 30)
+        // Special mode while score is exactly 30: a press of up to 0.2 s lets the ball sink
+        // through rings, a longer hold turns collision back on. A press begun at 30 runs on until
+        // it is released, so the release turns collision back on after the score has moved on.
+        if (score == 30 || isPlay)
         {
               baozou = true;
             if (Input.GetMouseButtonDown(0))

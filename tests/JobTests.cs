@@ -153,7 +153,7 @@ public class JobTests
     [Fact]
     public void UnlockTakesHundredCoinsOrOpensTheBuyBox()
     {
-        PlayerPrefs.SetInt("TotalCoins", 100);
+        PlayerPrefs.SetInt("TotalCoins", 99);
         Tutorial();
         Do("click qiuxuanze_btn", "click 3");
         Assert.Contains("Image_gift_buy shown", Do("click jiesuo_btn"));
@@ -291,9 +291,10 @@ public class JobTests
         Until("Sphere plays");
         Assert.Equal(30, Score);
 
+        // The tap sinks the ball through the ring; its release turns collision back on at 31.
         Do("hold 0.1");
-        Do("wait 1");
-        Assert.True(Score > 31);
+        Assert.Equal(31, Score);
+        Assert.False(Ball.GetComponent<Collider>().isTrigger);
     }
 
     [Fact]
