@@ -25,7 +25,7 @@ public class Player : MonoBehaviour
     bool canBounce = true;
     Vector3 record;
     GameObject currentTorus;
-    private GameObject mianCamera;
+    private GameObject mainCamera;
 
     Vector3 pos;
 
@@ -55,7 +55,7 @@ public class Player : MonoBehaviour
  
 
     // Use this for initialization
-    float tim;
+    float lastCollisionTime;
     public GameObject ScaleZhu;
     public int downforce;
     private Touch oldTouch1;
@@ -98,7 +98,7 @@ public class Player : MonoBehaviour
         }
 
      
-        tim = Time.time;
+        lastCollisionTime = Time.time;
         // Revive goes through the Android activity's doPay with amount 2; the result comes back
         // later through Buy_Fuhuo_CallBack.
         reviveButton.onClick.AddListener(()=>
@@ -157,7 +157,7 @@ public class Player : MonoBehaviour
 
         offset = transform.position - playerTransform.position;
 
-        mianCamera = Camera.main.gameObject;
+        mainCamera = Camera.main.gameObject;
     }
 
     /// <summary>
@@ -294,18 +294,18 @@ public class Player : MonoBehaviour
             if (isPlay)
             {
 
-                _dateTime += Time.deltaTime;
+                _pressTime += Time.deltaTime;
               
-                if (_dateTime <= 0.2f)
+                if (_pressTime <= 0.2f)
                 {
                     transform.GetComponent<Collider>().isTrigger = true;
                     _rigidbody.velocity = new Vector3(0, -5, 0);
                     if (Input.GetMouseButtonUp(0))
                     {
                        
-                        print("点击"+_dateTime);
+                        print("点击"+_pressTime);
                         isPlay = false;
-                        _dateTime = 0;
+                        _pressTime = 0;
                     }         
                 }
                 else
@@ -314,8 +314,8 @@ public class Player : MonoBehaviour
                     if (Input.GetMouseButtonUp(0))
                     {
                         isPlay = false;
-                        print("长按" + _dateTime);
-                        _dateTime = 0;
+                        print("长按" + _pressTime);
+                        _pressTime = 0;
                         transform.GetComponent<Collider>().isTrigger = false;
                     }
                 }
@@ -323,7 +323,7 @@ public class Player : MonoBehaviour
                 if (Input.GetMouseButtonUp(0))
                 {
                     isPlay = false;
-                    _dateTime = 0;
+                    _pressTime = 0;
                     transform.GetComponent<Collider>().isTrigger = false;
                 }
             }
@@ -347,8 +347,8 @@ public class Player : MonoBehaviour
         {
             // Before the first bounce currentTorus is null, so the frame ends here and neither the
             // camera nor spawning moves.
-            presentPos = Vector3.Lerp(mianCamera.transform.position,
-                new Vector3(mianCamera.transform.position.x, currentTorus.transform.position.y+3, mianCamera.transform.position.z), Time.deltaTime*2);
+            presentPos = Vector3.Lerp(mainCamera.transform.position,
+                new Vector3(mainCamera.transform.position.x, currentTorus.transform.position.y+3, mainCamera.transform.position.z), Time.deltaTime*2);
         }
         catch (NullReferenceException)
         {
@@ -365,7 +365,7 @@ public class Player : MonoBehaviour
             CreatBox();
         }
 
-        mianCamera.transform.position = presentPos;
+        mainCamera.transform.position = presentPos;
 
         if (dangqian == null)
         {
@@ -383,13 +383,13 @@ public class Player : MonoBehaviour
         dangqian.SetActive(false);
     }
 
-    private int index2;
+    private int ringInBatch;
     private GameObject dangqian;
 
     void CreatBox()
     {
         int rotateIndex= Random.Range(10, 30);
-        index2++;
+        ringInBatch++;
 
         float y = -3;
 
@@ -403,17 +403,17 @@ public class Player : MonoBehaviour
         kong = stage;
         quanQueue.Enqueue(stage);
 
-        // index2 counts rings in groups of three: the first gives pos2, the third gives pos, the
+        // ringInBatch counts rings in groups of three: the first gives pos2, the third gives pos, the
         // spawn trigger in Update.
-        if (index2 == 1)
+        if (ringInBatch == 1)
         {
             pos2 = stage.transform.position;
         }
 
-        if (index2 == 3)
+        if (ringInBatch == 3)
         {
             pos = stage.transform.position;
-            index2 = 0;
+            ringInBatch = 0;
         }
 
 
@@ -451,14 +451,14 @@ public class Player : MonoBehaviour
 
         // A gap of more than 2 s since the last collision gives a short pass-through, so a long
         // fall can break through rings.
-        if (Time.time - tim > 2)
+        if (Time.time - lastCollisionTime > 2)
         {
             Sphere.transform.GetComponent<Collider>().isTrigger = true;
     
-            print(Time.time - tim + "======");
+            print(Time.time - lastCollisionTime + "======");
             StartCoroutine(WaitWudi());
         }
-        tim = Time.time;
+        lastCollisionTime = Time.time;
 
         // Blue ends the run by freezing time and showing the panel unless the ball is passing
         // through.
@@ -543,7 +543,7 @@ public class Player : MonoBehaviour
     private static UnityAction interstitialAdAction;
     #endregion
 
-    private float _dateTime;
+    private float _pressTime;
 
     private Rigidbody rrr;
 
