@@ -130,7 +130,7 @@ public class Begin : MonoBehaviour {
         if (state == "1")
         {
             SangeAnniu_obj.SetActive(true);
-            Static.AddCoins(int.Parse("450"));
+            Static.AddCoins(450);
 
             Image_gift_buy.SetActive(false);
         }

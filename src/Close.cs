@@ -30,7 +30,7 @@ public class Close : MonoBehaviour
                 return;
             }
             else {
-            Begin.Static.AddCoins(int.Parse("-100"));
+            Begin.Static.AddCoins(-100);
             //解锁小皮肤.更新对应球的数量
             QiuPanel.SetActive(false);
             jiesuoBtn.SetActive(false);

@@ -81,19 +81,19 @@ public class Player : MonoBehaviour
                 GetComponent<MeshRenderer>().material.color = new Color(74f, 206f, 81f, 255f)/255f;
                 break;
             case 3:
-                GetComponent<MeshRenderer>().material.color = new Color(80f/255f, 220f / 255f, 200f / 255f, 1);;
+                GetComponent<MeshRenderer>().material.color = new Color(80f/255f, 220f / 255f, 200f / 255f, 1);
                 break;
             case 4:
-                GetComponent<MeshRenderer>().material.color = new Color(90f/255f, 80f / 255f, 180f / 255f, 1); ;
+                GetComponent<MeshRenderer>().material.color = new Color(90f/255f, 80f / 255f, 180f / 255f, 1);
                 break;
             case 5:
-                GetComponent<MeshRenderer>().material.color = new Color(170f / 255f, 70f / 255f, 190f / 255f, 1);;
+                GetComponent<MeshRenderer>().material.color = new Color(170f / 255f, 70f / 255f, 190f / 255f, 1);
                 break;
             case 6:
-                GetComponent<MeshRenderer>().material.color = new Color(219f/255f, 58f / 255f, 58f / 255f, 1);;
+                GetComponent<MeshRenderer>().material.color = new Color(219f/255f, 58f / 255f, 58f / 255f, 1);
                 break;
             case 7:
-                GetComponent<MeshRenderer>().material.color = new Color(220f / 255f, 190f / 255f, 50f / 255f, 1);;
+                GetComponent<MeshRenderer>().material.color = new Color(220f / 255f, 190f / 255f, 50f / 255f, 1);
                 break;
         }
 
